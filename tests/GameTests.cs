@@ -44,6 +44,7 @@ public class GameTests
     string Text(string path) => Find(path).GetComponent<Text>().text;
     string Field(string path) => Find(path).GetComponent<InputField>().text;
     string Icon() => Find("Music").GetComponent<Image>().sprite.name;
+    string[] Answers() => Enumerable.Range(1, 4).Select(i => Text("Question/BG/Answer" + i + "/Text")).ToArray();
     int Score() => int.Parse(Text("Question/Top/Score").Split('\n')[0].Split(':')[1]);
 
     /// <summary>
@@ -52,7 +53,7 @@ public class GameTests
     bool Answer(bool change = false)
     {
         string question = Text("Question/Image/Question");
-        string[] answers = Enumerable.Range(1, 4).Select(i => Text("Question/BG/Answer" + i + "/Text")).ToArray();
+        string[] answers = Answers();
         bool again = said.ContainsKey(question);
         if (again)
         {
@@ -126,7 +127,7 @@ public class GameTests
         Run("Start/Start");
         Assert.False(Shown("Start"));
         Assert.NotEmpty(Text("Question/Image/Question"));
-        Assert.Equal(4, Enumerable.Range(1, 4).Select(i => Text("Question/BG/Answer" + i + "/Text")).Distinct().Count());
+        Assert.Equal(4, Answers().Distinct().Count());
         Assert.StartsWith("当前分数:1\n最高纪录:", Text("Question/Top/Score"));
     }
 

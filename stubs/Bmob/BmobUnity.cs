@@ -39,6 +39,6 @@ public class BmobUnity : MonoBehaviour
 
     public List<Dictionary<string, string>> Find(string table)
     {
-        return Table(table).Select(r => new Dictionary<string, string>(r)).ToList();
+        return Table(table).ToList();
     }
 }

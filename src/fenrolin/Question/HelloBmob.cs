@@ -55,7 +55,7 @@ public class HelloBmob : MonoBehaviour
     public void GetRanking()
     {
         List<Player> players = bmob.Find("Player").OrderByDescending(r => int.Parse(r["score"]))
-            .Select((r, i) => new Player { id = r["objectId"], nickName = r["nickName"], score = r["score"], rank = i + 1 }).ToList();
+            .Select((r, i) => new Player { nickName = r["nickName"], score = r["score"], rank = i + 1 }).ToList();
         UseText(transform.Find("Rank"), string.Join("\n", players.Take(10).Select(p => p.rank + " " + p.nickName + " " + p.score)));
         transform.Find("Rank").gameObject.SetActive(true);
     }
