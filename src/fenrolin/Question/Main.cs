@@ -413,7 +413,7 @@ public class Main : MonoBehaviour
         //加载问题与答案
         list = new List<Question>();
         //加载
-        string[] targe=(Resources.Load("Config/Log") as TextAsset).text.Replace("\r\n", string.Empty).Split(new char[] {'*'});
+        string[] targe=(Resources.Load("Config/Log") as TextAsset).text.Replace("\r\n", string.Empty).Split('*');
         
         for (int i = 0; i < targe.Length; i+=3)
         {
@@ -873,7 +873,7 @@ public class Player
     /// </summary>
     public void AddNum()
     {
-        int temp = Int32.Parse(num);
+        int temp = int.Parse(num);
         temp++;
         num = temp.ToString();
     }
@@ -889,12 +889,10 @@ public class Player
     }
     public int GetScore()
     {
-        int temp = int.Parse(score);
-        return temp;
+        return int.Parse(score);
     }
     public int GetNum()
     {
-        int temp = int.Parse(num);
-        return temp;
+        return int.Parse(num);
     }
 }
