@@ -33,11 +33,11 @@ public class Main : MonoBehaviour
     /// <summary>
     /// 下次思考时间
     /// </summary>
-    private float startTime = float.PositiveInfinity;
+    private float deadline = float.PositiveInfinity;
     /// <summary>
     /// 思考总时长
     /// </summary>
-    private float endTime = 100;
+    private float thinkTime = 100;
     /// <summary>
     /// 音乐播放源
     /// </summary>
@@ -79,14 +79,14 @@ public class Main : MonoBehaviour
             HelloBmob.manager.GetBulletScreen();
         }
         //建议思考时间
-        if (startTime > Time.realtimeSinceStartup)
+        if (deadline > Time.realtimeSinceStartup)
         {
-            float time = startTime - Time.realtimeSinceStartup;
+            float time = deadline - Time.realtimeSinceStartup;
             if (time < 1)
             {
                 transform.Find("Question/Image/Question/Image").GetComponent<Animator>().Play("Fl");
             }
-            image.fillAmount = time / endTime;
+            image.fillAmount = time / thinkTime;
         }
         else
         {
@@ -102,7 +102,7 @@ public class Main : MonoBehaviour
     {
         //更新UI
         transform.Find("Question/Image/Question/Image").GetComponent<Animator>().Play("Idle");
-        startTime = GetNextTime();
+        deadline = GetNextTime();
         player.AddScore();
         int index = 0;
         bool use = false;
@@ -332,10 +332,10 @@ public class Main : MonoBehaviour
         transform.Find("End/Copy").GetComponent<Button>().onClick.AddListener(delegate ()
         {
             Camera.main.GetComponent<Music>().Play();
-            TextEditor e2 = new TextEditor();
-            e2.text = transform.Find("End/Image/Scroll View/Viewport/Content/InputField").GetComponent<InputField>().text;
-            e2.SelectAll();
-            e2.Copy();
+            TextEditor editor = new TextEditor();
+            editor.text = transform.Find("End/Image/Scroll View/Viewport/Content/InputField").GetComponent<InputField>().text;
+            editor.SelectAll();
+            editor.Copy();
         });
 
         //下载
@@ -413,12 +413,12 @@ public class Main : MonoBehaviour
         //加载问题与答案
         list = new List<Question>();
         //加载
-        string[] targe=(Resources.Load("Config/Log") as TextAsset).text.Replace("\r\n", string.Empty).Split('*');
+        string[] entries=(Resources.Load("Config/Log") as TextAsset).text.Replace("\r\n", string.Empty).Split('*');
         
-        for (int i = 0; i < targe.Length; i+=3)
+        for (int i = 0; i < entries.Length; i+=3)
         {
             int random = UnityEngine.Random.Range(0, 3);
-            string[] temp = targe[i + random].Split('#');
+            string[] temp = entries[i + random].Split('#');
             Question question = new Question();
             question.question = temp[0];
             for (int j = 1; j < temp.Length - 1; j++)
@@ -457,16 +457,16 @@ public class Main : MonoBehaviour
     /// <summary>
     /// 游戏结束
     /// </summary>
-    /// <param name="endTime"></param>
-    void End(bool endTime)
+    /// <param name="timeOut"></param>
+    void End(bool timeOut)
     {
-        if (endTime)
+        if (timeOut)
         {
-            CreateBook(false, endTime);
+            CreateBook(false, timeOut);
         }
         else
         {
-            CreateBook(false, endTime);
+            CreateBook(false, timeOut);
         }
     }
 
@@ -479,9 +479,9 @@ public class Main : MonoBehaviour
     /// 创造调查报告
     /// </summary>
     /// <param name="win"></param>
-    void CreateBook(bool win,bool endTime)
+    void CreateBook(bool win,bool timeOut)
     {
-        startTime = Mathf.Infinity;
+        deadline = Mathf.Infinity;
         transform.Find("End/Image/Scroll View/Title").GetComponent<Text>().text = "本次分数:"+ player.GetScore()+(win?"<color=red>    嫌疑解除</color>":"<color=green>    拘留查看</color>");
         string name = PlayerPrefs.GetString("NICKNAME");
         if (!string.IsNullOrEmpty(name))
@@ -491,7 +491,7 @@ public class Main : MonoBehaviour
 
         //报告
         string str = string.Empty;
-        if (dic.Count==0||endTime)
+        if (dic.Count==0||timeOut)
         {
             List<string> vs = new List<string>();
             vs.Add("这么久都没有反应，做贼心虚了吗？跟我们去警察局接受进一步调查吧。");
@@ -837,7 +837,7 @@ public class Main : MonoBehaviour
         {
             time =2f;
         }
-        endTime = time;
+        thinkTime = time;
         time = Time.realtimeSinceStartup + time +0.2f;
         return time;
     }
